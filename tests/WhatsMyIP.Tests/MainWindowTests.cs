@@ -1,0 +1,77 @@
+using System.Net;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WhatsMyIP.Tests {
+	// frmMain against the geolocation stand-in, which answers 127.0.0.1 for this machine.
+	public class MainWindowTests {
+		static readonly IPAddress Here = IPAddress.Loopback;
+
+		[Fact]
+		public void ShownListsFirstAddress() {
+			frmMain form = Forms.ShowMain();
+			try {
+				Assert.Equal("127.0.0.1", form.Text);
+				Assert.Equal(Here, Assert.Single(Forms.Listed(form)).Address);
+				Assert.Equal("Current IP:\t127.0.0.1", Forms.Get<TextBox>(form, "tbDetails").Lines[0]);
+				Assert.Equal("", Forms.Get<Label>(form, "labChanges").Text);
+			} finally {
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void RecheckListsEachChange() {
+			frmMain form = Forms.ShowMain();
+			Label changes = Forms.Get<Label>(form, "labChanges");
+			IWebProxy service = WebRequest.DefaultWebProxy;
+			try {
+				WebRequest.DefaultWebProxy = Forms.Unreachable();
+				Forms.Pump(() => changes.Text == "Changes: 1");
+				Assert.Equal(IPAddress.None, Forms.Listed(form)[0].Address);
+				Assert.Equal(new[] { "No Connection" }, Forms.Get<TextBox>(form, "tbDetails").Lines);
+				WebRequest.DefaultWebProxy = service;
+				Forms.Pump(() => changes.Text == "Changes: 2");
+				Assert.Equal(Here, Forms.Listed(form)[0].Address);
+				Assert.Equal(3, Forms.Listed(form).Count);
+			} finally {
+				WebRequest.DefaultWebProxy = service;
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void CheckNowListsAskedAddress() {
+			frmMain form = Forms.ShowMain();
+			try {
+				Forms.Get<Button>(form, "butCheckNow").PerformClick();
+				Assert.Equal("Changes: 1", Forms.Get<Label>(form, "labChanges").Text);
+				Assert.Equal(IPAddress.Parse("203.0.113.8"), Forms.Listed(form)[0].Address);
+				Assert.Equal("Current IP:\t203.0.113.8", Forms.Get<TextBox>(form, "tbDetails").Lines[0]);
+			} finally {
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void ClearEmptiesListAndCount() {
+			frmMain form = Forms.ShowMain();
+			Label changes = Forms.Get<Label>(form, "labChanges");
+			Button checkNow = Forms.Get<Button>(form, "butCheckNow");
+			IWebProxy service = WebRequest.DefaultWebProxy;
+			try {
+				checkNow.PerformClick();
+				Forms.Get<Button>(form, "butClear").PerformClick();
+				Assert.Equal("", changes.Text);
+				Assert.Equal(IPAddress.Parse("203.0.113.8"), Assert.Single(Forms.Listed(form)).Address);
+				// The count starts again from nothing.
+				WebRequest.DefaultWebProxy = Forms.Unreachable();
+				checkNow.PerformClick();
+				Assert.Equal("Changes: 1", changes.Text);
+			} finally {
+				WebRequest.DefaultWebProxy = service;
+				form.Close();
+			}
+		}
+	}
+}
