@@ -60,7 +60,7 @@ namespace WhatsMyIP {
 		}
 		private void butCheckNow_Click(object sender, EventArgs e) {
 			Cursor = Cursors.WaitCursor; // Let the user know this isn't our response.
-			MyIPInfo ip = new MyIPInfo("203.0.113.8");
+			MyIPInfo ip = new MyIPInfo();
 			if(!ip.Address.Equals(lastIP.Address)) { // Changed since last time.
 				changes++;
 				labChanges.Text = String.Format("Changes: {0}", changes);

@@ -41,14 +41,26 @@ namespace WhatsMyIP.Tests {
 		}
 
 		[Fact]
-		public void CheckNowListsAskedAddress() {
+		public void CheckNowListsFreshLookup() {
 			frmMain form = Forms.ShowMain();
+			Label changes = Forms.Get<Label>(form, "labChanges");
+			Button checkNow = Forms.Get<Button>(form, "butCheckNow");
+			IWebProxy service = WebRequest.DefaultWebProxy;
 			try {
-				Forms.Get<Button>(form, "butCheckNow").PerformClick();
-				Assert.Equal("Changes: 1", Forms.Get<Label>(form, "labChanges").Text);
-				Assert.Equal(IPAddress.Parse("203.0.113.8"), Forms.Listed(form)[0].Address);
-				Assert.Equal("Current IP:\t203.0.113.8", Forms.Get<TextBox>(form, "tbDetails").Lines[0]);
+				// The same answer is no change.
+				checkNow.PerformClick();
+				Assert.Equal("", changes.Text);
+				Assert.Single(Forms.Listed(form));
+				WebRequest.DefaultWebProxy = Forms.Unreachable();
+				checkNow.PerformClick();
+				Assert.Equal("Changes: 1", changes.Text);
+				Assert.Equal(IPAddress.None, Forms.Listed(form)[0].Address);
+				WebRequest.DefaultWebProxy = service;
+				checkNow.PerformClick();
+				Assert.Equal("Changes: 2", changes.Text);
+				Assert.Equal(Here, Forms.Listed(form)[0].Address);
 			} finally {
+				WebRequest.DefaultWebProxy = service;
 				form.Close();
 			}
 		}
@@ -60,12 +72,13 @@ namespace WhatsMyIP.Tests {
 			Button checkNow = Forms.Get<Button>(form, "butCheckNow");
 			IWebProxy service = WebRequest.DefaultWebProxy;
 			try {
+				WebRequest.DefaultWebProxy = Forms.Unreachable();
 				checkNow.PerformClick();
 				Forms.Get<Button>(form, "butClear").PerformClick();
 				Assert.Equal("", changes.Text);
-				Assert.Equal(IPAddress.Parse("203.0.113.8"), Assert.Single(Forms.Listed(form)).Address);
+				Assert.Equal(IPAddress.None, Assert.Single(Forms.Listed(form)).Address);
 				// The count starts again from nothing.
-				WebRequest.DefaultWebProxy = Forms.Unreachable();
+				WebRequest.DefaultWebProxy = service;
 				checkNow.PerformClick();
 				Assert.Equal("Changes: 1", changes.Text);
 			} finally {
