@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Windows.Forms;
 using Xunit;
@@ -24,18 +25,9 @@ namespace WhatsMyIP.Tests {
 		public void RecheckListsEachChange() {
 			frmMain form = Forms.ShowMain();
 			Label changes = Forms.Get<Label>(form, "labChanges");
-			IWebProxy service = WebRequest.DefaultWebProxy;
 			try {
-				WebRequest.DefaultWebProxy = Forms.Unreachable();
-				Forms.Pump(() => changes.Text == "Changes: 1");
-				Assert.Equal(IPAddress.None, Forms.Listed(form)[0].Address);
-				Assert.Equal(new[] { "No Connection" }, Forms.Get<TextBox>(form, "tbDetails").Lines);
-				WebRequest.DefaultWebProxy = service;
-				Forms.Pump(() => changes.Text == "Changes: 2");
-				Assert.Equal(Here, Forms.Listed(form)[0].Address);
-				Assert.Equal(3, Forms.Listed(form).Count);
+				LoseAndRegain(form, count => Forms.Pump(() => changes.Text == count));
 			} finally {
-				WebRequest.DefaultWebProxy = service;
 				form.Close();
 			}
 		}
@@ -45,23 +37,35 @@ namespace WhatsMyIP.Tests {
 			frmMain form = Forms.ShowMain();
 			Label changes = Forms.Get<Label>(form, "labChanges");
 			Button checkNow = Forms.Get<Button>(form, "butCheckNow");
-			IWebProxy service = WebRequest.DefaultWebProxy;
 			try {
 				// The same answer is no change.
 				checkNow.PerformClick();
 				Assert.Equal("", changes.Text);
 				Assert.Single(Forms.Listed(form));
+				LoseAndRegain(form, count => {
+					checkNow.PerformClick();
+					Assert.Equal(count, changes.Text);
+				});
+			} finally {
+				form.Close();
+			}
+		}
+
+		// Losing the service and getting it back are two changes, each listed first. check makes
+		// one check and ends once the count reads what it is given.
+		static void LoseAndRegain(frmMain form, Action<string> check) {
+			IWebProxy service = WebRequest.DefaultWebProxy;
+			try {
 				WebRequest.DefaultWebProxy = Forms.Unreachable();
-				checkNow.PerformClick();
-				Assert.Equal("Changes: 1", changes.Text);
+				check("Changes: 1");
 				Assert.Equal(IPAddress.None, Forms.Listed(form)[0].Address);
+				Assert.Equal(new[] { "No Connection" }, Forms.Get<TextBox>(form, "tbDetails").Lines);
 				WebRequest.DefaultWebProxy = service;
-				checkNow.PerformClick();
-				Assert.Equal("Changes: 2", changes.Text);
+				check("Changes: 2");
 				Assert.Equal(Here, Forms.Listed(form)[0].Address);
+				Assert.Equal(3, Forms.Listed(form).Count);
 			} finally {
 				WebRequest.DefaultWebProxy = service;
-				form.Close();
 			}
 		}
 
