@@ -13,10 +13,9 @@ namespace WhatsMyIP {
 		/// </summary>
 		[STAThread]
 		static void Main() {
-			System.Diagnostics.Process cP = System.Diagnostics.Process.GetCurrentProcess();
 			// This ends the process when another one with the same name is running, so it has to
 			// run before any window is created.
-			cP.SingleInstance();
+			System.Diagnostics.Process.GetCurrentProcess().SingleInstance();
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			Application.Run(new frmMain());

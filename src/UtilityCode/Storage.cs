@@ -51,12 +51,11 @@ namespace WhatsMyIP.UtilityCode {
 		/// </summary>
 		public static string UserDataFolder {
 			get {
-				Guid thisApp = AppGuid;
 				string appDataGuid = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 				// The "B" format wraps the GUID in braces and ToUpper makes it upper case. The
 				// trailing backslash lets file names be appended directly, as the static
 				// constructor does.
-				string dir = string.Format(@"{0}\{1}\",appDataGuid,thisApp.ToString("B").ToUpper());
+				string dir = string.Format(@"{0}\{1}\",appDataGuid,AppGuid.ToString("B").ToUpper());
 				return CheckDir(dir);
 			}
 
@@ -66,9 +65,8 @@ namespace WhatsMyIP.UtilityCode {
 		/// </summary>
 		public static string UserRoamingDataFolder {
 			get {
-				Guid thisApp = AppGuid;
 				string appDataGuid = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-				string dir = string.Format(@"{0}\{1}\",appDataGuid,thisApp.ToString("B").ToUpper());
+				string dir = string.Format(@"{0}\{1}\",appDataGuid,AppGuid.ToString("B").ToUpper());
 				return CheckDir(dir);
 			}
 		}
@@ -77,9 +75,8 @@ namespace WhatsMyIP.UtilityCode {
 		/// </summary>
 		public static string AllUsersDataFolder {
 			get {
-				Guid thisApp = AppGuid;
 				string appDataGuid = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-				string dir = string.Format(@"{0}\{1}\",appDataGuid,thisApp.ToString("B").ToUpper());
+				string dir = string.Format(@"{0}\{1}\",appDataGuid,AppGuid.ToString("B").ToUpper());
 				return CheckDir(dir);
 			}
 		}
