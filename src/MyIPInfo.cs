@@ -25,7 +25,7 @@ namespace WhatsMyIP {
 		private const int freegeoipDataMetro		= 9;
 		private const int freegeoipDataArea			= 10;
 		private const int freegeoipDataLatitude		= 7;
-		private const int freegeoipDataLongditude	= 8;
+		private const int freegeoipDataLongitude	= 8;
 		
 		// The IP Address we have been assigned.
 		public IPAddress Address { get; private set; }
@@ -120,7 +120,7 @@ namespace WhatsMyIP {
 					// Invariant culture parses the decimal point the same way on machines whose
 					// culture writes decimals with a comma.
 					float Lat = float.Parse(data[freegeoipDataLatitude], CultureInfo.InvariantCulture);
-					float Long = float.Parse(data[freegeoipDataLongditude], CultureInfo.InvariantCulture);
+					float Long = float.Parse(data[freegeoipDataLongitude], CultureInfo.InvariantCulture);
 					// PointF stores longitude as X and latitude as Y, so readers must take Y as
 					// latitude. SetNewIP prints Y first for this reason.
 					this.LatLong = new PointF(Long, Lat);

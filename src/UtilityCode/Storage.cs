@@ -51,11 +51,11 @@ namespace WhatsMyIP.UtilityCode {
 		/// </summary>
 		public static string UserDataFolder {
 			get {
-				string appDataGuid = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+				string appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 				// The "B" format wraps the GUID in braces and ToUpper makes it upper case. The
 				// trailing backslash lets file names be appended directly, as the static
 				// constructor does.
-				string dir = string.Format(@"{0}\{1}\",appDataGuid,AppGuid.ToString("B").ToUpper());
+				string dir = string.Format(@"{0}\{1}\",appDataFolder,AppGuid.ToString("B").ToUpper());
 				return CheckDir(dir);
 			}
 
@@ -65,8 +65,8 @@ namespace WhatsMyIP.UtilityCode {
 		/// </summary>
 		public static string UserRoamingDataFolder {
 			get {
-				string appDataGuid = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-				string dir = string.Format(@"{0}\{1}\",appDataGuid,AppGuid.ToString("B").ToUpper());
+				string appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+				string dir = string.Format(@"{0}\{1}\",appDataFolder,AppGuid.ToString("B").ToUpper());
 				return CheckDir(dir);
 			}
 		}
@@ -75,8 +75,8 @@ namespace WhatsMyIP.UtilityCode {
 		/// </summary>
 		public static string AllUsersDataFolder {
 			get {
-				string appDataGuid = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-				string dir = string.Format(@"{0}\{1}\",appDataGuid,AppGuid.ToString("B").ToUpper());
+				string appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+				string dir = string.Format(@"{0}\{1}\",appDataFolder,AppGuid.ToString("B").ToUpper());
 				return CheckDir(dir);
 			}
 		}
