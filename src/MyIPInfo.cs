@@ -99,7 +99,7 @@ namespace WhatsMyIP {
 						host = "http://freegeoip.net/csv";
 					} else {
 						// A given host or address is appended as one more path segment after csv.
-						host = string.Format("http://freegeoip.net/csv{0}{1}","/",host );
+						host = string.Format("http://freegeoip.net/csv/{0}", host);
 					}
 					string rawData = fgClient.DownloadString(host);
 					string[] data = BreakCSVLine(rawData, ',');
