@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Net;
-using System.Runtime.CompilerServices;
-using System.Security.Permissions;
 using System;
 
 namespace WhatsMyIP {

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.CompilerServices;
-using System.Security.Permissions;
 using System.Windows.Forms;
 
 namespace WhatsMyIP {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Net;
-using System.Runtime.CompilerServices;
-using System.Security.Permissions;
 using System.Windows.Forms;
 using System;
 using WhatsMyIP.UtilityCode;
